@@ -116,6 +116,7 @@ public class GameHelpController : MonoBehaviour
     {
         if (!SoundManager.Instance.isSoundOn)
             return;
+        EtceteraAndroid.speak(str);
     }
 
     /// <summary>

@@ -55,6 +55,24 @@ public class HelpSceneTests
     }
 
     [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void NarrationIsSaidOnlyWithSoundOn(bool soundOn)
+    {
+        HelpScene.Build(false);
+        SoundManager.Instance.isSoundOn = soundOn;
+
+        string printed = Printed(() => Engine.Play(55));
+
+        string[] said = printed.Split('\n').Where(line => line.StartsWith("TTS: says")).ToArray();
+        string merge = "TTS: says \"tap on tile A then tap on opposite tile A to make B\"";
+        string swap = "TTS: says \"tap on tile B then tap on adjucent tile A to swap tiles A and B\"";
+        string refused = "TTS: says \"Can not be swapped, both tile should be adjucent to each other\"";
+        string[] tutorial = { "TTS: says \"How to play?\"", merge, merge, swap, swap, "TTS: says \"this tile is non movable\"", refused, refused };
+        Assert.Equal(soundOn ? tutorial : new string[0], said);
+    }
+
+    [Theory]
     [InlineData(false, null, 1)]
     [InlineData(true, "GameScene", -1)]
     public void BackReturnsWhereHelpWasOpenedFrom(bool fromGame, string scene, int buildIndex)
