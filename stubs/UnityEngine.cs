@@ -72,12 +72,11 @@ namespace UnityEngine
         {
             for (int n = (int)Math.Round(seconds / FrameTime); n > 0; n--, frame++)
             {
-                foreach (MonoBehaviour mb in starting.ToArray())
-                {
-                    starting.Remove(mb);
+                MonoBehaviour[] due = starting.ToArray();
+                starting.Clear();
+                foreach (MonoBehaviour mb in due)
                     if (mb)
                         mb.Call("Start");
-                }
                 for (Invocation next; (next = invokes.Where(i => i.due <= Now + Margin).OrderBy(i => i.due).FirstOrDefault()) != null; )
                 {
                     invokes.Remove(next);
