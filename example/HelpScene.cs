@@ -9,15 +9,18 @@ using static System.Console;
 
 public static class HelpScene
 {
+    const string SceneName = "Help";
+
     public static void Main(string[] args)
     {
         GameHelpController help = Build(args.Length > 0 && args[0] == "GameScene");
-        for (string line; SceneManager.GetActiveScene().name == "Help" && (line = ReadLine()) != null; )
+        for (string line; SceneManager.GetActiveScene().name == SceneName && (line = ReadLine()) != null; )
         {
-            string[] words = line.Trim().Split(' ');
+            string command = line.Trim();
+            string[] words = command.Split(' ');
             if (words.Length == 2 && words[0] == "wait" && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
                 Engine.Play(seconds);
-            else if (Press(help, line.Trim()))
+            else if (Press(help, command))
                 Engine.Play(1);
             else
             {
@@ -31,7 +34,7 @@ public static class HelpScene
     /// <summary>Builds the help scene, opened from the game or from the menu; it starts with the next frame.</summary>
     public static GameHelpController Build(bool fromGame)
     {
-        Engine.Reset("Help");
+        Engine.Reset(SceneName);
         SoundManager sound = new GameObject("SoundManager").AddComponent<SoundManager>();
         sound.audioSources = new[] { sound.gameObject.AddComponent<AudioSource>() };
         new GameObject("GameManager").AddComponent<PRINOLIOGameManager>().b_isFromGamePlay = fromGame;
@@ -138,13 +141,13 @@ public static class HelpScene
     static void Print(GameHelpController help)
     {
         Scene scene = SceneManager.GetActiveScene();
-        if (scene.name != "Help")
+        if (scene.name != SceneName)
         {
             WriteLine("scene: " + (scene.name ?? "index " + scene.buildIndex) + " (the help scene is closed)");
             return;
         }
         TextMesh bubble = help.ThoughtBubble.transform.GetChild(0).GetComponent<TextMesh>();
-        WriteLine("scene: Help | heading: " + help.Heading.text
+        WriteLine("scene: " + SceneName + " | heading: " + help.Heading.text
             + " | bubble: " + (help.ThoughtBubble.activeSelf ? bubble.text.Replace('\n', ' ') : "hidden")
             + " | hand: " + (help.Hand.activeSelf ? "shown" : "hidden")
             + " | help panel: " + help.help_screen.localScale.x.ToString("0.##", CultureInfo.InvariantCulture)
