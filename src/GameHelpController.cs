@@ -236,7 +236,6 @@ public class GameHelpController : MonoBehaviour
             start_y -= 0.71f;
         }
 
-        int CurrentIndex;
         //Set initial letter.
         for (int i = 0; i < 11; i++)
         {
@@ -245,8 +244,7 @@ public class GameHelpController : MonoBehaviour
                 // StartLetter is the 11 x 6 grid flattened row by row. Any entry other than -1
                 // marks a starting "a" tile, and that cell must be non-zero in LEVEL_DATA or
                 // AllTriangleArray[i, j] is null here.
-                CurrentIndex = (i * 6) + j;
-                if (StartLetter[CurrentIndex] != -1)
+                if (StartLetter[(i * 6) + j] != -1)
                 {
                     LetterTriangle.Add(AllTriangleArray[i, j]);
                     LetterTriangleOld.Add(AllTriangleArray[i, j]);
@@ -303,7 +301,7 @@ public class GameHelpController : MonoBehaviour
                     // Forces the marker's local x scale positive after reparenting, so -0.8
                     // becomes 0.8.
                     TR_Blink.transform.localScale = new Vector2(TR_Blink.transform.localScale.x * Mathf.Sign(TR_Blink.transform.localScale.x), TR_Blink.transform.localScale.y);
-                    lastTriangle = LetterTriangle[rand].gameObject;
+                    lastTriangle = LetterTriangle[rand];
                     Debug.Log("lastTriangle name :  " + lastTriangle.name);
                     // "zoop" is cleared before it is set, so the animator sees a change even if it
                     // was already true.
@@ -358,7 +356,7 @@ public class GameHelpController : MonoBehaviour
 
         help_screen.DOScale(1f, 0.2f);
         help_screen.anchoredPosition = Vector2.zero;
-        help_screen.gameObject.transform.GetChild(1).GetComponent<Text>().text = "Help";
+        help_screen.GetChild(1).GetComponent<Text>().text = "Help";
         for (int i = 0; i < commentaryTexts.Count; i++)
             commentaryTexts[i].transform.localScale = Vector2.zero;
         commentaryTexts[2].text = "How?";
@@ -432,14 +430,14 @@ public class GameHelpController : MonoBehaviour
         else if (tutCounter == 4)
         {
             text_tr.text = "Swap\n a and b";
-            Arrow_1.gameObject.SetActive(false);
+            Arrow_1.SetActive(false);
             Arrow_2.transform.position = new Vector2(0f, tile.position.y);
             ThoughtBubble.transform.position = new Vector2(0f, tile.position.y + 1.5f);
             Speak("tap on tile B then tap on adjucent tile A to swap tiles A and B");
         }
         else if (tutCounter == 6)
         {
-            Arrow_1.gameObject.SetActive(false);
+            Arrow_1.SetActive(false);
             Arrow_2.transform.position = new Vector2(-0.6f, 2.44f);
             Arrow_2.transform.eulerAngles = new Vector3(0, 0, 300);
             ThoughtBubble.transform.position = new Vector2(-0.4f, 4.2f);
@@ -487,8 +485,8 @@ public class GameHelpController : MonoBehaviour
             StartCoroutine(Showflip(AllTriangleArray[2, 2].transform, AllTriangleArray[1, 2].transform));
         else if (tutCounter == 9)
         {
-            Arrow_1.gameObject.SetActive(false);
-            Arrow_2.gameObject.SetActive(false);
+            Arrow_1.SetActive(false);
+            Arrow_2.SetActive(false);
             text_tr.text = "Non-\n movable";
             ThoughtBubble.transform.position = new Vector2(-3.18f, 3.0f);
             time = 1.5f;
@@ -590,7 +588,7 @@ public class GameHelpController : MonoBehaviour
             tile2.DORotate(new Vector2(360f, 0), 0.4f, RotateMode.LocalAxisAdd);
             tile1.DORotate(new Vector2(-360, 0), 0.4f, RotateMode.LocalAxisAdd);
             StartCoroutine(MoveHand(AllTriangleArray[3, 0].transform));
-            Arrow_2.gameObject.SetActive(false);
+            Arrow_2.SetActive(false);
         }
     }
 
@@ -667,16 +665,16 @@ public class GameHelpController : MonoBehaviour
         Destroy(a.gameObject);
         b.GetComponent<SpriteRenderer>().sprite = TileArray[1].GetComponent<SpriteRenderer>().sprite;
         b.GetComponent<SpriteRenderer>().sprite = LetterSprites[0];
-        b.transform.GetChild(0).GetComponent<TextMesh>().text = "a";
+        b.GetChild(0).GetComponent<TextMesh>().text = "a";
     }
     void ShowBlast(Transform tile, GameObject trail)
     {
         Destroy(trail);
-        GameObject e = Instantiate(BlastEffect, tile.GetChild(1).transform.position, Quaternion.identity);
+        Instantiate(BlastEffect, tile.GetChild(1).position, Quaternion.identity);
     }
     void ShowBlast(Transform tile)
     {
-        GameObject e = Instantiate(BlastEffect, tile.GetChild(1).transform.position, Quaternion.identity);
+        Instantiate(BlastEffect, tile.GetChild(1).position, Quaternion.identity);
         // After the second merge the hand moves on to (2,3) for the swap steps. After the first
         // merge ShowNewLetter moves it.
         if (tutCounter == 4)
