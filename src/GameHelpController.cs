@@ -41,7 +41,7 @@ public class GameHelpController : MonoBehaviour
 
     public GameObject BlastEffect;
     public GameObject TrailEffect;
-    TextMesh text_tr;
+    TextMesh thoughtBubbleText;
 
     float time = 2.5f;
 
@@ -79,11 +79,11 @@ public class GameHelpController : MonoBehaviour
 
     GameObject lastTriangle;
 
-    int counter1 = 0;
+    int zoopCounter = 0;
     void Start()
     {
         EtceteraAndroid.setSpeechRate(0.6f);
-        text_tr = ThoughtBubble.transform.GetChild(0).GetComponent<TextMesh>();
+        thoughtBubbleText = ThoughtBubble.transform.GetChild(0).GetComponent<TextMesh>();
         PlayerPrefs.SetInt("TUT_SEEN", 1);
         LEVEL_DATA = new int[,]
         {
@@ -328,13 +328,14 @@ public class GameHelpController : MonoBehaviour
     }
     /// <summary>
     /// Pulses lastTriangle between 0.85 and 0.65 by chaining 0.1 s scale tweens. Calls with
-    /// counter1 from 0 to 9 start a tween and the 11th call kills them. counter1 is never reset.
+    /// zoopCounter from 0 to 9 start a tween and the 11th call kills them. zoopCounter is never
+    /// reset.
     /// </summary>
     void zoopzoop()
     {
         Debug.Log("1111111111111   :  " + lastTriangle.transform.localScale.x);
 
-        if (counter1 < 10)
+        if (zoopCounter < 10)
         {
             if (lastTriangle.transform.localScale.x == 0.85f)
             {
@@ -349,7 +350,7 @@ public class GameHelpController : MonoBehaviour
         {
             lastTriangle.transform.DOKill();
         }
-        counter1++;
+        zoopCounter++;
     }
     void ShowHelpScreen()
     {
@@ -412,8 +413,8 @@ public class GameHelpController : MonoBehaviour
         StartCoroutine(ShowPress(tile));
         if (tutCounter == 0)
         {
-            text_tr.fontSize = 115;
-            text_tr.text = "Make\n a to b";
+            thoughtBubbleText.fontSize = 115;
+            thoughtBubbleText.text = "Make\n a to b";
             Speak("tap on tile A then tap on opposite tile A to make B");
             // 0.63 is half the 1.26 column step, so the arrow points from the next column to the
             // left.
@@ -429,7 +430,7 @@ public class GameHelpController : MonoBehaviour
         }
         else if (tutCounter == 4)
         {
-            text_tr.text = "Swap\n a and b";
+            thoughtBubbleText.text = "Swap\n a and b";
             Arrow_1.SetActive(false);
             Arrow_2.transform.position = new Vector2(0f, tile.position.y);
             ThoughtBubble.transform.position = new Vector2(0f, tile.position.y + 1.5f);
@@ -478,16 +479,16 @@ public class GameHelpController : MonoBehaviour
         else if (tutCounter == 5)
             StartCoroutine(MoveHand(AllTriangleArray[2, 2].transform));
         else if (tutCounter == 6)
-            StartCoroutine(Showflip(AllTriangleArray[2, 2].transform, AllTriangleArray[2, 3].transform));
+            StartCoroutine(ShowSwap(AllTriangleArray[2, 2].transform, AllTriangleArray[2, 3].transform));
         else if (tutCounter == 7)
             StartCoroutine(MoveHand(AllTriangleArray[1, 2].transform));
         else if (tutCounter == 8)
-            StartCoroutine(Showflip(AllTriangleArray[2, 2].transform, AllTriangleArray[1, 2].transform));
+            StartCoroutine(ShowSwap(AllTriangleArray[2, 2].transform, AllTriangleArray[1, 2].transform));
         else if (tutCounter == 9)
         {
             Arrow_1.SetActive(false);
             Arrow_2.SetActive(false);
-            text_tr.text = "Non-\n movable";
+            thoughtBubbleText.text = "Non-\n movable";
             ThoughtBubble.transform.position = new Vector2(-3.18f, 3.0f);
             time = 1.5f;
             StartCoroutine(MoveHand(AllTriangleArray[8, 1].transform));
@@ -496,8 +497,8 @@ public class GameHelpController : MonoBehaviour
         else if (tutCounter == 10)
         {
             time = 0.5f;
-            text_tr.fontSize = 77;
-            text_tr.text = "Can't be swapped\n both should have\ncommon wall.";
+            thoughtBubbleText.fontSize = 77;
+            thoughtBubbleText.text = "Can't be swapped\n both should have\ncommon wall.";
             ThoughtBubble.transform.position = new Vector2(-1.9f, -0.78f);
             StartCoroutine(MoveHand(AllTriangleArray[9, 2].transform));
             Speak("Can not be swapped, both tile should be adjucent to each other");
@@ -557,16 +558,16 @@ public class GameHelpController : MonoBehaviour
     /// Swaps text and colour between the two tiles. Sprites are not swapped, so each branch assigns
     /// them to match the new letters: the tile that received "b" gets LetterSprites[1].
     /// </summary>
-    IEnumerator Showflip(Transform tile1, Transform tile2)
+    IEnumerator ShowSwap(Transform tile1, Transform tile2)
     {
         yield return new WaitForSeconds(0.5f);
         string tile1Text = tile1.GetChild(0).GetComponent<TextMesh>().text;
         string tile2Text = tile2.GetChild(0).GetComponent<TextMesh>().text;
-        Color tilecColor1 = tile1.GetComponent<SpriteRenderer>().color;
-        Color tilecColor2 = tile2.GetComponent<SpriteRenderer>().color;
+        Color tileColor1 = tile1.GetComponent<SpriteRenderer>().color;
+        Color tileColor2 = tile2.GetComponent<SpriteRenderer>().color;
 
-        tile1.GetComponent<SpriteRenderer>().color = tilecColor2;
-        tile2.GetComponent<SpriteRenderer>().color = tilecColor1;
+        tile1.GetComponent<SpriteRenderer>().color = tileColor2;
+        tile2.GetComponent<SpriteRenderer>().color = tileColor1;
 
         tile2.GetChild(0).GetComponent<TextMesh>().text = tile1Text;
         tile1.GetChild(0).GetComponent<TextMesh>().text = tile2Text;
@@ -660,12 +661,12 @@ public class GameHelpController : MonoBehaviour
     /// Destroys the moving copy and writes "a" onto the target, which now stands for the slid-in
     /// letter.
     /// </summary>
-    void OnCompleteMove(Transform a, Transform b)
+    void OnCompleteMove(Transform copy, Transform target)
     {
-        Destroy(a.gameObject);
-        b.GetComponent<SpriteRenderer>().sprite = TileArray[1].GetComponent<SpriteRenderer>().sprite;
-        b.GetComponent<SpriteRenderer>().sprite = LetterSprites[0];
-        b.GetChild(0).GetComponent<TextMesh>().text = "a";
+        Destroy(copy.gameObject);
+        target.GetComponent<SpriteRenderer>().sprite = TileArray[1].GetComponent<SpriteRenderer>().sprite;
+        target.GetComponent<SpriteRenderer>().sprite = LetterSprites[0];
+        target.GetChild(0).GetComponent<TextMesh>().text = "a";
     }
     void ShowBlast(Transform tile, GameObject trail)
     {
