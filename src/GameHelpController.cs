@@ -121,7 +121,7 @@ public class GameHelpController : MonoBehaviour
 
     /// <summary>
     /// Appends one character per call to the current line. value must already hold textPrint[0]
-    /// before this is invoked. The invoke is cancelled after lineCount reaches 2, the length of
+    /// before this is invoked. The invoke is cancelled once lineCount reaches the length of
     /// textPrint.
     /// </summary>
     void TypeText()
@@ -135,7 +135,7 @@ public class GameHelpController : MonoBehaviour
         {
             counter = 0;
             lineCount++;
-            if (lineCount == 2)
+            if (lineCount == textPrint.Length)
             {
                 CancelInvoke("TypeText");
             }
@@ -282,7 +282,7 @@ public class GameHelpController : MonoBehaviour
     /// </summary>
     void ShowFlipping()
     {
-        if (flipCounter < 26 && LetterTriangle.Count > 0)
+        if (flipCounter < LetterArray.Count && LetterTriangle.Count > 0)
         {
             int rand = Random.Range(0, LetterTriangle.Count);
             if (LetterTriangle[rand] != null)
